@@ -1,0 +1,52 @@
+namespace Shell32
+{
+	using System.Reflection;
+	using System.Runtime.CompilerServices;
+	using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// These interfaces are late-bound by DispId, so each id must match the Shell type library.
+    /// TypeIdentifier lets only the declared members be embedded.
+    /// </summary>
+    [ComImport, DefaultMember("Name"), Guid("FAC32C80-CBE4-11CE-8350-444553540000"), TypeIdentifier]
+    public interface FolderItem
+    {
+        /// <summary>
+        /// DispId 0 is the default member and agrees with DefaultMember("Name").
+        /// </summary>
+        [DispId(0)]
+        string Name { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(0x60020004)]
+        string Path { [DispId(0x60020004), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        [DispId(0x60020008)]
+        bool IsFolder { [DispId(0x60020008), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
+    }
+
+    [ComImport, Guid("744129E0-CBE5-11CE-8350-444553540000"), TypeIdentifier]
+    public interface FolderItems : System.Collections.IEnumerable
+    {
+        [DispId(0x60020000)]
+        int Count { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x60020000)] get; }
+
+        /// <summary>
+        /// DispId -4 is the standard enumerator id. The custom marshaler wraps the returned
+        /// IEnumVARIANT as an IEnumerator, which the selection loop walks.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-4)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+        new System.Collections.IEnumerator GetEnumerator();
+    }
+
+    [ComImport, TypeIdentifier, Guid("31C147B6-0ADE-4A3C-B514-DDF932EF6D17")]
+    public interface IShellFolderViewDual2 : IShellFolderViewDual
+    {
+        /// <summary>
+        /// Returns only the items currently selected in the Explorer view.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x60020003)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        FolderItems SelectedItems();
+    }
+}
