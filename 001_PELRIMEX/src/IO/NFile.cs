@@ -187,11 +187,37 @@ namespace PELRIMEX.IO
         public static void Load(string filePath)
         {
             Clean();
+
+            using (BinaryReader br = Try.BR(filePath, out int read))
+            {
+                if (read == 0)
+                {
+                    for (int i = br.ReadInt32(); i > 0; i--)
+                    {
+                        Names.Add(br.ReadString());
+                        PelriMex.Add(br.ReadInt32());
+                        FileCounts.Add(br.ReadInt32());
+                    }
+                }
+            }
         }
 
 		/// <summary>Save current file directory for further use</summary>
 		public static void Save(string filePath)
         {
+            using (BinaryWriter bw = Data.BW())
+            {
+                Try.Write(bw, () =>
+                {
+                    bw.Write(Names.Count);
+                    for (int i = 0; i < Names.Count; i++)
+                    {
+                        bw.Write(Names[i]);
+                        bw.Write(PelriMex[i]);
+                        bw.Write(FileCounts[i]);
+                    }
+                }, filePath);
+            }
         }
     }
 }

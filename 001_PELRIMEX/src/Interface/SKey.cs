@@ -243,7 +243,7 @@ namespace PELRIMEX.Interface {
         /// </summary>
         /// <param name="e">The KeyEventArgs associated with the event.</param>
         /// <returns>True if any of the modifier keys are pressed, otherwise false.</returns>
-        public static bool ModifierKeyPressed(KeyEventArgs e) {
+        public static bool ModifierKeyPressed(this KeyEventArgs e) {
             var mod = e.Modifiers;
             return (mod & Keys.Control) == Keys.Control || (mod & Keys.Shift) == Keys.Shift || (mod & Keys.Alt) == Keys.Alt;
         }
@@ -256,7 +256,7 @@ namespace PELRIMEX.Interface {
         /// <param name="shift">True if the Shift key was pressed, otherwise false.</param>
         /// <param name="alt">True if the Alt key was pressed, otherwise false.</param>
         /// <returns>True if the key combination is valid, otherwise false.</returns>
-        public static bool IsValid(KeyEventArgs e, out Keys key, out bool ctrl, out bool shift, out bool alt) {
+        public static bool IsValid(this KeyEventArgs e, out Keys key, out bool ctrl, out bool shift, out bool alt) {
             // Masking with Keys.KeyCode strips modifier flags, leaving only the bare key.
             key = e.KeyCode & Keys.KeyCode;
             ctrl = shift = alt = false;

@@ -39,6 +39,16 @@ namespace Shell32
         new System.Collections.IEnumerator GetEnumerator();
     }
 
+    /// <summary>
+    /// The base of IShellFolderViewDual2. SelectedItems, the one member called, belongs to this
+    /// interface in the type library (hence its DispId) but is declared on IShellFolderViewDual2,
+    /// so nothing is declared here.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("E7A1AF80-4D96-11CF-960C-0080C7F4EE85")]
+    public interface IShellFolderViewDual
+    {
+    }
+
     [ComImport, TypeIdentifier, Guid("31C147B6-0ADE-4A3C-B514-DDF932EF6D17")]
     public interface IShellFolderViewDual2 : IShellFolderViewDual
     {
