@@ -236,7 +236,10 @@ namespace PELRIMEX
                 if (IPC.Is(e, "Quit"))
                 {
                     onQuit?.Invoke();
+                    // Inside a modal dialog's loop, Mono ends only that loop: the app's own loop
+                    // is ended once it runs again.
                     Application.Exit();
+                    Timers.JustRunOnce(Application.Exit);
                 }
                 else
                     ipc(sender, e);

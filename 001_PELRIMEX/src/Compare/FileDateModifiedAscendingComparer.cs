@@ -26,15 +26,7 @@ namespace PELRIMEX.Compare
     /// </summary>
     public sealed class FileDateModifiedDescendingComparer : IComparer<String>
     {
-        public Int32 Compare(String x, String y)
-        {
-            DateTime dateX = File.GetLastWriteTime(x);
-            DateTime dateY = File.GetLastWriteTime(y);
-            if (dateX > dateY) return -1;
-            if (dateY > dateX) return 1;
-
-            return Str.Compare(y, x);
-        }
+        public Int32 Compare(String x, String y) { return new FileDateModifiedAscendingComparer().Compare(y, x); }
     }
 
     /// <summary>
@@ -56,14 +48,6 @@ namespace PELRIMEX.Compare
 
     public sealed class FileDateModifiedUtcDescendingComparer : IComparer<String>
     {
-        public Int32 Compare(String x, String y)
-        {
-            DateTime dateX = File.GetLastWriteTimeUtc(x);
-            DateTime dateY = File.GetLastWriteTimeUtc(y);
-            if (dateX > dateY) return -1;
-            if (dateY > dateX) return 1;
-
-            return Str.Compare(y, x);
-        }
+        public Int32 Compare(String x, String y) { return new FileDateModifiedUtcAscendingComparer().Compare(y, x); }
     }
 }
