@@ -11,6 +11,8 @@ using PELRIMEX.Interface;
 using SDC;
 using Xunit;
 
+/// <summary>In the library's collection, so Sett's folders are the run's temp ones.</summary>
+[Collection("Library")]
 public class SdcTests
 {
     /// <summary>SDC's own output folder: SDC.exe, SDC_Worker.exe.dat and the stand-ins.</summary>
