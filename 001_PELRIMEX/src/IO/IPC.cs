@@ -15,9 +15,9 @@ namespace PELRIMEX.IO
 
         public static void Send(string msg, string text = null)
         {
-            string temp = Folder + msg + TempExt;
+            string folder = Folder, temp = folder + msg + TempExt;
             if (Files.WriteText(temp, text ?? Str.Empty))
-                Files.MoveReplace(temp, Folder + msg + Ext);
+                Files.MoveReplace(temp, folder + msg + Ext);
         }
 
         /// <summary>Tells the running instance that the app was started again.</summary>
