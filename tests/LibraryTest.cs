@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -62,7 +63,21 @@ namespace Tests
             Assert.Empty(Unexpected);
         }
 
-        /// <summary>Clicks the chosen button of the next message box once its dialog loop idles.</summary>
+        /// <summary>Runs xdotool (keys and windows on the X screen) and tells whether it succeeded.</summary>
+        internal static bool XDo(string args)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return p.ExitCode == 0;
+            }
+        }
+
+        /// <summary>
+        /// Clicks the chosen button of the next message box once its dialog loop idles (none when
+        /// the answer gives null, having sent keys instead).
+        /// </summary>
         internal void Answer(Func<FormSay, Button> button)
         {
             Answers.Enqueue(button);
@@ -73,7 +88,7 @@ namespace Tests
             foreach (FormSay fd in Application.OpenForms.OfType<FormSay>().Where(f => f.Visible).ToArray())
             {
                 if (Answers.Count > 0)
-                    Answers.Dequeue()(fd).PerformClick();
+                    Answers.Dequeue()(fd)?.PerformClick();
                 else
                 {
                     Unexpected.Add(fd.labReason.Text);

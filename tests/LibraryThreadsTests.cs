@@ -51,13 +51,15 @@ namespace Tests
             using (ManualResetEventSlim ticked = new ManualResetEventSlim())
             {
                 // The work waits for a timer tick, so ticks are seen while it runs.
-                SingleThread st = ThreadHelper.StartNew(form, () =>
+                SingleThread st = null;
+                st = ThreadHelper.StartNew(form, () =>
                 {
                     work = Thread.CurrentThread.ManagedThreadId;
                     ticked.Wait(10000);
                 }, () =>
                 {
                     ticks++;
+                    st.Cancel();
                     ticked.Set();
                 }, () => done = Thread.CurrentThread.ManagedThreadId, 0.05);
                 Assert.True(st.Working);
@@ -70,6 +72,14 @@ namespace Tests
                 Assert.Equal(ui, done);
                 Assert.True(ticks > 0);
                 Assert.False(st.Working);
+
+                // A run cancelled once does not leave the next run cancelled.
+                bool cancelled = true;
+                done = 0;
+                Assert.True(st.Start(form, () => cancelled = st.Cancelled, null, () => done = 1, 0.05));
+                for (Stopwatch sw = Stopwatch.StartNew(); done == 0 && sw.ElapsedMilliseconds < 10000; Thread.Sleep(10))
+                    Application.DoEvents();
+                Assert.False(cancelled);
             }
         }
 

@@ -20,8 +20,28 @@ namespace Tests
         [Fact]
         public void MessageBoxesGiveTheirAnswers()
         {
-            Answer(fd => fd.btnOK);
+            bool over = false;
+            Answer(fd =>
+            {
+                // A child control's bounds are taken on the screen, where the pointer is.
+                Cursor.Position = fd.btnOK.PointToScreen(new Point(5, 5));
+                over = UI.IsMouseOver(fd.btnOK);
+                return fd.btnOK;
+            });
             Assert.True(UI.Ask("Go on?"));
+            Assert.True(over);
+
+            // A modeless question closes from either button and runs onOK for OK only.
+            int ran = 0;
+            foreach (bool ok in new[] { true, false })
+            {
+                UI.Ask("Go on?", () => ran++);
+                FormSay box = Application.OpenForms.OfType<FormSay>().Single();
+                (ok ? box.btnOK : box.btnCancel).PerformClick();
+                Application.DoEvents();
+                Assert.Empty(Application.OpenForms.OfType<FormSay>());
+            }
+            Assert.Equal(1, ran);
 
             // A critical box's negative button gives No, the one answer Retry takes as "stop".
             Answer(fd => fd.btnCancel);
@@ -30,6 +50,16 @@ namespace Tests
             File.Delete(HotkeysFile);
             Hotkeys hk = new Hotkeys(Err.Throw, "Open");
             Assert.True(hk.Register("Open", out _, Keys.F6, true, false, false));
+            // Escape ends the hotkey box and keeps the hotkey, in Hotkeys.dat too.
+            Answer(fd =>
+            {
+                Assert.True(XDo("search --onlyvisible --name \"^Hotkey setup$\" windowfocus --sync key Escape"));
+                return null;
+            });
+            Assert.True(UI.SetHotkey("Open", "Open files", hk));
+            Hotkeys kept = new Hotkeys(Err.Throw, "Open");
+            Assert.True(kept.GotKeys("Open"));
+            kept.Dispose();
             // In the hotkey box Cancel is the "Disable" button: it clears the hotkey and saves that.
             Answer(fd => fd.btnCancel);
             Assert.False(UI.SetHotkey("Open", "Open files", hk));
@@ -83,6 +113,15 @@ namespace Tests
             Assert.True(UI.LoadTheme(theme, Err.Silent));
             Assert.Equal(new[] { Color.Red.ToArgb(), Color.Green.ToArgb(), Color.Blue.ToArgb() },
                 new[] { BtnColors.Back.ToArgb(), BtnColors.Fore.ToArgb(), BtnColors.Border.ToArgb() });
+            // A box opened after the theme is loaded takes its colours.
+            Color shown = Color.Empty;
+            Answer(fd =>
+            {
+                shown = fd.btnOK.BackColor;
+                return fd.btnOK;
+            });
+            UI.Say("Themed");
+            Assert.Equal(Color.Red.ToArgb(), shown.ToArgb());
 
             // A theme whose file is gone falls back to the default theme and saves that choice.
             Sett.Theme = theme;

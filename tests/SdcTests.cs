@@ -10,6 +10,7 @@ using PELRIMEX.IO;
 using PELRIMEX.Interface;
 using SDC;
 using Xunit;
+using static Tests.LibraryTest;
 
 /// <summary>In the library's collection, so Sett's folders are the run's temp ones.</summary>
 [Collection("Library")]
@@ -44,16 +45,6 @@ public class SdcTests
             if (done())
                 return true;
         return false;
-    }
-
-    static bool XDo(string args)
-    {
-        using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true }))
-        {
-            p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return p.ExitCode == 0;
-        }
     }
 
     static bool FormShown() => XDo("search --onlyvisible --name ^SDC$");

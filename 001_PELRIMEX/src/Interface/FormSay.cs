@@ -50,6 +50,9 @@ namespace PELRIMEX.Interface
             btnCancel.Visible = askOrRetry;
             Controls.Add(btnOK);
             Controls.Add(btnCancel);
+            // A DialogResult ends only a modal loop, so a modeless box closes itself on a click.
+            btnOK.Click += CloseModeless;
+            btnCancel.Click += CloseModeless;
 
             AcceptButton = btnOK;
             CancelButton = askOrRetry ? btnCancel : btnOK;
@@ -108,6 +111,12 @@ namespace PELRIMEX.Interface
 
             Rectangle over = Covered?.Bounds ?? screen;
             Location = new Point(over.Left + (over.Width - Width) / 2, over.Top + (over.Height - Height) / 2);
+        }
+
+        private void CloseModeless(object sender, EventArgs e)
+        {
+            if (!Modal)
+                Close();
         }
 
         /// <summary>The text wraps at the text width and scrolls when taller than its box.</summary>

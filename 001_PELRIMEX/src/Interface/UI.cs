@@ -157,16 +157,18 @@ namespace PELRIMEX.Interface
 			{
 				fd.Text = Translator.Get("Hotkey setup");
 				fd.btnCancel.Text = Translator.Get("Disable");
+				fd.CancelButton = null;
 
-				// Escape without modifiers ends setup and closes the dialog. While in setup mode a
-				// valid key combination is registered. Outside setup mode, pressing any modifier
-				// disables the current hotkey and restarts setup.
+				// Escape without modifiers (no CancelButton takes it first) ends setup and closes the
+				// dialog with OK, keeping the registered hotkey. While in setup mode a valid key
+				// combination is registered. Outside setup mode, pressing any modifier disables the
+				// current hotkey and restarts setup.
 				fd.KeyDown += (sender, e) =>
 				{
 					if (e.KeyCode == Keys.Escape && !e.ModifierKeyPressed())
 					{
 						hk.EndSetupAndEnable(name);
-						fd.Close();
+						fd.DialogResult = DialogResult.OK;
 					}
 					else if (Hotkey.IsSettingUp)
 					{
@@ -614,7 +616,7 @@ namespace PELRIMEX.Interface
 		}
 
 		public static bool IsMouseOver(Control c)
-		{ return c.Bounds.IntersectsWith(new Rectangle(Control.MousePosition, new Size(0, 0))); }
+		{ return (c.Parent == null ? c.Bounds : c.Parent.RectangleToScreen(c.Bounds)).IntersectsWith(new Rectangle(Control.MousePosition, new Size(0, 0))); }
 
 		#endregion controls
 

@@ -65,6 +65,7 @@ namespace PELRIMEX.Threads
             // Background threads are ended when the process exits; with stopOnAppClose false, the
             // work keeps the process alive.
             Thread = new Thread(work.Invoke) { IsBackground = stopOnAppClose };
+            Cancelled = false;
             Timer = Timers.New(form, timerInterval, (sender, e) =>
             {
                 // Completion is detected by polling, so onWorkDone runs on the form's UI thread up
@@ -105,7 +106,7 @@ namespace PELRIMEX.Threads
         public void Cancel()
         {
             // Cancellation is only a flag; the work method must poll Cancelled itself, and the
-            // flag is never reset, including by Start.
+            // flag is reset when a new run is set up (Init), not by Start().
             if (Thread != null && Thread.IsAlive == true)
                 Cancelled = true;
         }
