@@ -20,7 +20,7 @@ namespace PELRIMEX
         {
             using (RegistryKey key = Root(allUsers).OpenSubKey(RunKey))
             {
-                return !(key?.GetValue(Sett.AppID) is string value && value.StartsWith(Command, StringComparison.OrdinalIgnoreCase));
+                return !(key?.GetValue(Sett.AppID) is string value && value.StartsWith(Command, Str.Case));
             }
         }
 
