@@ -201,6 +201,17 @@ namespace Tests
             Assert.Equal(new[] { "a.txt", "b.txt" }, Sorted(infos, Comparer.FileInfoNameAsc).Select(f => f.Name));
             Assert.Equal(new[] { "b.txt", "a.txt" }, Sorted(infos, Comparer.FileInfoNameDesc).Select(f => f.Name));
             Assert.Equal(new[] { "b.txt", "a.txt" }, Sorted(infos, Comparer.FileInfoPathAsc).Select(f => f.Name));
+
+            // An empty cell sorts first instead of stopping the sort.
+            using (var grid = new System.Windows.Forms.DataGridView { AllowUserToAddRows = false })
+            {
+                grid.Columns.Add("c", "c");
+                grid.Rows.Add("b");
+                grid.Rows.Add((object)null);
+                grid.Rows.Add("a");
+                grid.Sort(Comparer.GridRowStrAsc(0));
+                Assert.Equal(new object[] { null, "a", "b" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[0].Value));
+            }
         }
 
         private static List<T> Sorted<T>(IEnumerable<T> items, IComparer<T> comparer)

@@ -94,6 +94,8 @@ namespace Tests
             byte[] quick = PassHasher.GetHash("secret", 1000);
             Assert.True(PassHasher.IsPass("secret", quick, 1000));
             Assert.False(PassHasher.IsPass("secret", quick));
+            // An empty password has no length to multiply, so it takes the default spins.
+            Assert.True(PassHasher.IsPass("", PassHasher.GetHash("", 1000), 1000));
         }
     }
 }

@@ -211,11 +211,17 @@ namespace Tests
         }
 
         [Fact]
-        public void Crc32CMatchesKnownValues()
+        public void HashesMatchKnownValues()
         {
             Assert.Equal(0xE3069283u, Crc32C.Get(Encoding.ASCII.GetBytes("123456789")));
             // 32 bytes take the 16-byte block path.
             Assert.Equal(0x8A9136AAu, Crc32C.Get(new byte[32]));
+
+            byte[] a = Encoding.ASCII.GetBytes("a");
+            Assert.Equal(0x050C5D7Eu, FNV.Fnv1Hash32(a));
+            Assert.Equal(0xE40C292Cu, FNV.Fnv1aHash32(a));
+            Assert.Equal(0xAF63BD4C8601B7BEul, FNV.Fnv1Hash64(a));
+            Assert.Equal(0xAF63DC4C8601EC8Cul, FNV.Fnv1aHash64(a));
         }
     }
 }

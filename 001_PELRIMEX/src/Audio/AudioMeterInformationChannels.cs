@@ -33,8 +33,8 @@ namespace PELRIMEX.Audio
                 // The array is pinned so the native side can write into it while the GC cannot
                 // move it.
                 GCHandle pinnedArray = GCHandle.Alloc(peakValues, GCHandleType.Pinned);
-                Marshal.ThrowExceptionForHR(_AudioMeterInformation.GetChannelsPeakValues(peakValues.Length, pinnedArray.AddrOfPinnedObject()));
-                pinnedArray.Free();
+                try { Marshal.ThrowExceptionForHR(_AudioMeterInformation.GetChannelsPeakValues(peakValues.Length, pinnedArray.AddrOfPinnedObject())); }
+                finally { pinnedArray.Free(); }
 
                 return peakValues[index];
             }

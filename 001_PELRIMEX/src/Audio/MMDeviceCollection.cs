@@ -32,7 +32,7 @@ namespace PELRIMEX.Audio
 			get
 			{
 				IMMDevice device;
-				_MMDeviceCollection.Item((uint) index, out device);
+				Marshal.ThrowExceptionForHR(_MMDeviceCollection.Item((uint) index, out device));
 				return new MMDevice(device);
 			}
 		}

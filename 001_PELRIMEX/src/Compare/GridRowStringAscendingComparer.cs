@@ -12,6 +12,6 @@ namespace PELRIMEX.Compare
     {
         private readonly Int32 ColumnIndex;
         public GridRowStringAscendingComparer(Int32 columnIndex) { ColumnIndex = columnIndex; }
-        public Int32 Compare(Object x, Object y) { return Str.Compare(((DataGridViewRow)x).Cells[ColumnIndex].Value.ToString(), ((DataGridViewRow)y).Cells[ColumnIndex].Value.ToString()); }
+        public Int32 Compare(Object x, Object y) { return Str.Compare(((DataGridViewRow)x).Cells[ColumnIndex].Value?.ToString(), ((DataGridViewRow)y).Cells[ColumnIndex].Value?.ToString()); }
     }
 }

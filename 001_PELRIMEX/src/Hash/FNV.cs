@@ -15,7 +15,7 @@ namespace PELRIMEX.Hash
         }
         #endregion
         /// <summary>
-        /// 32 bit hash: each byte is xored into the hash, then the hash is multiplied by the prime.
+        /// 32 bit hash: the hash is multiplied by the prime, then each byte is xored into it.
         /// </summary>
         public static uint Fnv1Hash32(byte[] bytes)
         {
@@ -24,41 +24,7 @@ namespace PELRIMEX.Hash
             // A null array throws here; an empty one returns the offset basis.
             foreach (var b in bytes)
             {
-                hash ^= b;
                 // Relies on unchecked overflow: the product wraps modulo 2^32.
-                hash *= FnvConst.FnvPrime32;
-            }
-
-            return hash;
-        }
-
-        /// <summary>
-        /// 64 bit hash: each byte is xored into the hash, then the hash is multiplied by the prime.
-        /// </summary>
-        public static ulong Fnv1Hash64(byte[] bytes)
-        {
-            ulong hash = FnvConst.FnvOffset64;
-            foreach (var b in bytes)
-            {
-                hash ^= b;
-                // Wraps modulo 2^64.
-                hash *= FnvConst.FnvPrime64;
-            }
-
-            return hash;
-        }
-
-        /// <summary>
-        /// 32 bit hash: the hash is multiplied by the prime, then each byte is xored into it.
-        /// </summary>
-        public static uint Fnv1aHash32(byte[] bytes)
-        {
-            //Offset means initializer of the FNV magic
-            uint hash = FnvConst.FnvOffset32;
-            foreach (var b in bytes)
-            {
-                // Multiplying before xoring means the last byte is only xored in, never
-                // multiplied.
                 hash *= FnvConst.FnvPrime32;
                 hash ^= b;
             }
@@ -69,13 +35,45 @@ namespace PELRIMEX.Hash
         /// <summary>
         /// 64 bit hash: the hash is multiplied by the prime, then each byte is xored into it.
         /// </summary>
+        public static ulong Fnv1Hash64(byte[] bytes)
+        {
+            ulong hash = FnvConst.FnvOffset64;
+            foreach (var b in bytes)
+            {
+                // Wraps modulo 2^64.
+                hash *= FnvConst.FnvPrime64;
+                hash ^= b;
+            }
+
+            return hash;
+        }
+
+        /// <summary>
+        /// 32 bit hash: each byte is xored into the hash, then the hash is multiplied by the prime.
+        /// </summary>
+        public static uint Fnv1aHash32(byte[] bytes)
+        {
+            //Offset means initializer of the FNV magic
+            uint hash = FnvConst.FnvOffset32;
+            foreach (var b in bytes)
+            {
+                hash ^= b;
+                hash *= FnvConst.FnvPrime32;
+            }
+
+            return hash;
+        }
+
+        /// <summary>
+        /// 64 bit hash: each byte is xored into the hash, then the hash is multiplied by the prime.
+        /// </summary>
         public static ulong Fnv1aHash64(byte[] bytes)
         {
             ulong hash = FnvConst.FnvOffset64;
             foreach (var b in bytes)
             {
-                hash *= FnvConst.FnvPrime64;
                 hash ^= b;
+                hash *= FnvConst.FnvPrime64;
             }
 
             return hash;

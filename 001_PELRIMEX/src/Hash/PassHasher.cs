@@ -26,12 +26,13 @@ namespace PELRIMEX.Hash {
         public static byte[] GetHash(string pass, int spinsMultiplier = 0) {
             byte[] bytePass, salt;
 
-            new RNGCryptoServiceProvider().GetBytes(salt = new byte[SaltSize]);
+            using (var rng = new RNGCryptoServiceProvider()) rng.GetBytes(salt = new byte[SaltSize]);
             // Iterations count UTF-16 chars: multiplier 1000 and "secret" give 6000; an empty
-            // password with a positive multiplier gives 0, which Rfc2898DeriveBytes rejects.
-            var spins = spinsMultiplier > 0 ? spinsMultiplier*pass.Length : Spins;
+            // password takes the default spins, as 0 iterations are rejected by Rfc2898DeriveBytes.
+            var spins = spinsMultiplier > 0 && pass.Length > 0 ? spinsMultiplier*pass.Length : Spins;
             bytePass = Encoding.UTF8.GetBytes(pass);
-            var bytePass2 = new Rfc2898DeriveBytes(bytePass, salt, spins).GetBytes(HashSize);
+            byte[] bytePass2;
+            using (var kdf = new Rfc2898DeriveBytes(bytePass, salt, spins)) bytePass2 = kdf.GetBytes(HashSize);
             bytePass = new byte[SaltSize + HashSize];
             Array.Copy(salt, 0, bytePass, 0, SaltSize);
             Array.Copy(bytePass2, 0, bytePass, SaltSize, HashSize);
@@ -52,9 +53,9 @@ namespace PELRIMEX.Hash {
             // hash must be at least 36 bytes laid out as GetHash returns, and spinsMultiplier must
             // match the one used to create it.
             Array.Copy(hash, 0, salt, 0, SaltSize);
-            var spins = spinsMultiplier > 0 ? text.Length * spinsMultiplier : Spins;
+            var spins = spinsMultiplier > 0 && text.Length > 0 ? text.Length * spinsMultiplier : Spins;
             bytePass = Encoding.UTF8.GetBytes(text);
-            bytePass = new Rfc2898DeriveBytes(bytePass, salt, spins).GetBytes(HashSize);
+            using (var kdf = new Rfc2898DeriveBytes(bytePass, salt, spins)) bytePass = kdf.GetBytes(HashSize);
 
             // Only the 20 bytes after the salt are compared.
             for (var i = 0; i < HashSize; i++)

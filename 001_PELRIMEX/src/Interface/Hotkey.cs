@@ -182,8 +182,8 @@ namespace PELRIMEX.Interface
 
         public void SetPause(double seconds)
         {
-            // Fractional ticks are truncated, so 0.5 s gives 5 ticks.
-            TicksPause = (int)(seconds / Hotkey.TickValue);
+            // Rounded to whole ticks, so 0.3 s gives 3 ticks.
+            TicksPause = (int)Math.Round(seconds / Hotkey.TickValue);
         }
 
         /// <summary>
@@ -219,7 +219,8 @@ namespace PELRIMEX.Interface
         public bool Register(out string status, Keys keyCode, bool ctrl, bool shift, bool alt, bool win = false)
         {
             Hotkey k = new Hotkey { KeyCode = keyCode, Ctrl = ctrl, Shift = shift, Alt = alt, Win = win };
-            return Register(out status, k);
+            try { return Register(out status, k); }
+            finally { k.Dispose(); }
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace PELRIMEX.Interface {
         /// </summary>
         /// <param name="index">The index of the hotkey to enable long press functionality for.</param>
         /// <param name="longPressTicks">The duration in ticks that a key must be pressed for it to be considered a long press.</param>
-        public void EnableLongPress(int index, int longPressTicks = 3) {
+        public void EnableLongPress(int index, int longPressTicks = 5) {
             HKs[index].EnableLongPress(longPressTicks);
         }
         /// <summary>

@@ -47,6 +47,7 @@ namespace PELRIMEX.Translate
                 // The source list is rebuilt on every call, so translations from an earlier
                 // language are dropped.
                 Texts = new List<Text>();
+                TextsCount = 0;
 
                 using (var str = IO.Try.BR(SourceFile, out int tryCode, 0, showErr))
                 {
