@@ -5,12 +5,15 @@ namespace Shell32
 	using System.Runtime.InteropServices;
 
     /// <summary>
-    /// These interfaces are late-bound by DispId, so each id must match the Shell type library.
+    /// These dual interfaces are called through their vtables, so each member must keep its slot
+    /// in the Shell type library; a _VtblGap method stands for the undeclared members before it.
     /// TypeIdentifier lets only the declared members be embedded.
     /// </summary>
     [ComImport, DefaultMember("Name"), Guid("FAC32C80-CBE4-11CE-8350-444553540000"), TypeIdentifier]
     public interface FolderItem
     {
+        void _VtblGap1_2(); // Application, Parent
+
         /// <summary>
         /// DispId 0 is the default member and agrees with DefaultMember("Name").
         /// </summary>
@@ -19,6 +22,8 @@ namespace Shell32
 
         [DispId(0x60020004)]
         string Path { [DispId(0x60020004), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        void _VtblGap2_3(); // GetLink, GetFolder, IsLink
 
         [DispId(0x60020008)]
         bool IsFolder { [DispId(0x60020008), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
@@ -29,6 +34,8 @@ namespace Shell32
     {
         [DispId(0x60020000)]
         int Count { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x60020000)] get; }
+
+        void _VtblGap1_3(); // Application, Parent, Item
 
         /// <summary>
         /// DispId -4 is the standard enumerator id. The custom marshaler wraps the returned
@@ -52,6 +59,8 @@ namespace Shell32
     [ComImport, TypeIdentifier, Guid("31C147B6-0ADE-4A3C-B514-DDF932EF6D17")]
     public interface IShellFolderViewDual2 : IShellFolderViewDual
     {
+        void _VtblGap1_3(); // Application, Parent, Folder
+
         /// <summary>
         /// Returns only the items currently selected in the Explorer view.
         /// </summary>
