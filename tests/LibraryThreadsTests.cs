@@ -47,6 +47,12 @@ namespace Tests
         public void SingleThreadWorksOffTheUiThreadAndEndsOnIt()
         {
             int ui = Thread.CurrentThread.ManagedThreadId, work = 0, done = 0, ticks = 0;
+            // The timer that ends a run ticks on this thread, so its messages are pumped.
+            void PumpUntilDone()
+            {
+                for (Stopwatch sw = Stopwatch.StartNew(); done == 0 && sw.ElapsedMilliseconds < 10000; Thread.Sleep(10))
+                    Application.DoEvents();
+            }
             using (Form form = new Form())
             using (ManualResetEventSlim ticked = new ManualResetEventSlim())
             {
@@ -65,8 +71,7 @@ namespace Tests
                 Assert.True(st.Working);
                 Assert.False(st.Start(form, () => { }, null, null));
 
-                for (Stopwatch sw = Stopwatch.StartNew(); done == 0 && sw.ElapsedMilliseconds < 10000; Thread.Sleep(10))
-                    Application.DoEvents();
+                PumpUntilDone();
                 Assert.NotEqual(0, work);
                 Assert.NotEqual(ui, work);
                 Assert.Equal(ui, done);
@@ -77,8 +82,7 @@ namespace Tests
                 bool cancelled = true;
                 done = 0;
                 Assert.True(st.Start(form, () => cancelled = st.Cancelled, null, () => done = 1, 0.05));
-                for (Stopwatch sw = Stopwatch.StartNew(); done == 0 && sw.ElapsedMilliseconds < 10000; Thread.Sleep(10))
-                    Application.DoEvents();
+                PumpUntilDone();
                 Assert.False(cancelled);
             }
         }
