@@ -18,7 +18,7 @@ public class SdcTests
 {
     /// <summary>SDC's own output folder: SDC.exe, SDC_Worker.exe.dat and the stand-ins.</summary>
     static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
-        "002_SDC", "src", "SDC", "bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48")) + Path.DirectorySeparatorChar;
+        "SDC", "bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48")) + Path.DirectorySeparatorChar;
 
     static string NewHome()
     {
