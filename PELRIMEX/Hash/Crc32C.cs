@@ -1,10 +1,74 @@
-namespace PELRIMEX.Hash
-{
-    /// <summary>CRC-32C (Castagnoli) of a byte block.</summary>
-    public static class Crc32C
-    {
-        private static readonly SafeProxyC Engine = new SafeProxyC();
+namespace PELRIMEX.Hash {
+    /// <summary>
+    /// CRC-32C (Castagnoli): the same 16-bytes-per-step CRC-32 as Crc32 on a different reflected
+    /// polynomial, so the two give different results for the same input.
+    /// </summary>
+    internal class Crc32C {
+        #region Variables and Constants
 
+        private const uint Poly = 0x82F63B78;
+        private readonly uint[] _table = new uint[16*256];
+        private static readonly Crc32C Engine = new Crc32C();
+
+        #endregion
+
+
+        #region Constructors
+
+        // Initialise the look-up table.
+        internal Crc32C() {
+            Init(Poly);
+        }
+
+        #endregion
+
+        #region Functions
+
+        /// <summary>CRC-32C of a byte block.</summary>
         public static uint Get(byte[] data) => Engine.Append(0, data, 0, data.Length);
+
+        /// <summary>
+        /// Block j of the table advances byte i through j+1 bytes of shifting; block 0 serves the
+        /// byte-by-byte tail.
+        /// </summary>
+        protected void Init(uint poly) {
+            for (uint i = 0; i < 256; ++i) {
+                var crc = i;
+                for (var j = 0; j < 16; ++j) {
+                    for (var k = 0; k < 8; ++k)
+                        crc = (crc & 1) == 1 ? poly ^ (crc >> 1) : (crc >> 1);
+                    _table[j * 256 + i] = crc;
+                }
+            }
+        }
+
+        // Run function. NOTE that this performs an "update" of the CRC value.
+        public uint Append(uint crc, byte[] input, int offset, int length) {
+            // Passing 0 starts a new CRC and passing an earlier result continues it; length 0
+            // returns crc unchanged.
+            var current = uint.MaxValue ^ crc;
+            var table = _table;
+            while (length >= 16) {
+                var calCRC1 = table[768 + input[offset + 12]] ^ table[512 + input[offset + 13]] ^ table[256 + input[offset + 14]] ^
+                             table[input[offset + 15]];
+                var calCRC2 = table[1792 + input[offset + 8]] ^ table[1536 + input[offset + 9]] ^ table[1280 + input[offset + 10]] ^
+                              table[1024 + input[offset + 11]];
+                var calCRC3 = table[2816 + input[offset + 4]] ^ table[2560 + input[offset + 5]] ^ table[2304 + input[offset + 6]] ^
+                              table[2048 + input[offset + 7]];
+                current = table[3840 + ((byte)current ^ input[offset])] ^ table[3584 + ((byte)(current >> 8) ^ input[offset + 1])] ^
+                           table[3328 + ((byte)(current >> 16) ^ input[offset + 2])] ^ table[3072 + ((int)(current >> 24) ^ input[offset + 3])] ^
+                           calCRC3 ^ calCRC2 ^ calCRC1;
+                offset += 16;
+                length -= 16;
+            }
+            // Handles the 0-15 bytes left after the 16-byte blocks.
+            while (--length >= 0)
+                current = table[(byte)(current ^ input[offset++])] ^ (current >> 8);
+            return current ^ uint.MaxValue;
+        }
+
+        #endregion
     }
+
+
 }

@@ -2,7 +2,7 @@ namespace PELRIMEX.Hash {
     /// <summary>
     /// Table-driven CRC-32 that consumes 16 input bytes per step.
     /// </summary>
-    internal class SafeProxy {
+    internal class Crc32 {
         #region Variables and Constants
 
         private const uint Poly = 0xedb88320;
@@ -14,7 +14,7 @@ namespace PELRIMEX.Hash {
         #region Constructors
 
         // Initialise the look-up table.
-        internal SafeProxy() {
+        internal Crc32() {
             Init(Poly);
         }
 
@@ -27,13 +27,12 @@ namespace PELRIMEX.Hash {
         /// plain byte table.
         /// </summary>
         protected void Init(uint poly) {
-            var createTable = _table;
             for (uint i = 0; i < 256; ++i) {
                 var crc = i;
                 for (var j = 0; j < 16; ++j) {
                     for (var k = 0; k < 8; ++k)
                         crc = (crc & 1) == 1 ? poly ^ (crc >> 1) : (crc >> 1);
-                    createTable[j*256 + i] = crc;
+                    _table[j*256 + i] = crc;
                 }
             }
         }
@@ -42,26 +41,26 @@ namespace PELRIMEX.Hash {
         public uint Append(uint crc, byte[] input, int offset, int length) {
             // Undoes the final inversion so a previous result can be passed back in to continue
             // it; start from 0.
-            var createCRC = uint.MaxValue ^ crc;
-            var tableCRC = _table;
+            var current = uint.MaxValue ^ crc;
+            var table = _table;
             while (length >= 16) {
-                var calCRC1 = tableCRC[768 + input[offset + 12]] ^ tableCRC[512 + input[offset + 13]] ^ tableCRC[256 + input[offset + 14]] ^
-                             tableCRC[input[offset + 15]];
-                var calCRC2 = tableCRC[1792 + input[offset + 8]] ^ tableCRC[1536 + input[offset + 9]] ^ tableCRC[1280 + input[offset + 10]] ^
-                              tableCRC[1024 + input[offset + 11]];
-                var calCRC3 = tableCRC[2816 + input[offset + 4]] ^ tableCRC[2560 + input[offset + 5]] ^ tableCRC[2304 + input[offset + 6]] ^
-                              tableCRC[2048 + input[offset + 7]];
+                var calCRC1 = table[768 + input[offset + 12]] ^ table[512 + input[offset + 13]] ^ table[256 + input[offset + 14]] ^
+                             table[input[offset + 15]];
+                var calCRC2 = table[1792 + input[offset + 8]] ^ table[1536 + input[offset + 9]] ^ table[1280 + input[offset + 10]] ^
+                              table[1024 + input[offset + 11]];
+                var calCRC3 = table[2816 + input[offset + 4]] ^ table[2560 + input[offset + 5]] ^ table[2304 + input[offset + 6]] ^
+                              table[2048 + input[offset + 7]];
                 // Byte n of the block uses table 15-n because 15-n bytes still follow it; only
                 // bytes 0-3 overlap the running CRC.
-                createCRC = tableCRC[3840 + ((byte) createCRC ^ input[offset])] ^ tableCRC[3584 + ((byte) (createCRC >> 8) ^ input[offset + 1])] ^
-                             tableCRC[3328 + ((byte) (createCRC >> 16) ^ input[offset + 2])] ^ tableCRC[3072 + ((int) (createCRC >> 24) ^ input[offset + 3])] ^
-                             calCRC3 ^ calCRC2 ^ calCRC1;
+                current = table[3840 + ((byte) current ^ input[offset])] ^ table[3584 + ((byte) (current >> 8) ^ input[offset + 1])] ^
+                           table[3328 + ((byte) (current >> 16) ^ input[offset + 2])] ^ table[3072 + ((int) (current >> 24) ^ input[offset + 3])] ^
+                           calCRC3 ^ calCRC2 ^ calCRC1;
                 offset += 16;
                 length -= 16;
             }
             while (--length >= 0)
-                createCRC = tableCRC[(byte) (createCRC ^ input[offset++])] ^ (createCRC >> 8);
-            return createCRC ^ uint.MaxValue;
+                current = table[(byte) (current ^ input[offset++])] ^ (current >> 8);
+            return current ^ uint.MaxValue;
         }
 
         #endregion
