@@ -149,14 +149,14 @@ namespace Tests
         {
             DirList.Clean();
             DirList.Names.AddRange(new[] { "C:", "temp", "folder", "D:" });
-            DirList.PelriMex.AddRange(new[] { -1, 0, 1, -1 });
+            DirList.ParentIDs.AddRange(new[] { -1, 0, 1, -1 });
             DirList.FileCounts.AddRange(new[] { 0, 2, 5, 1 });
             DirList.Save(Dir + "dirs.dat");
             DirList.Clean();
             DirList.Load(Dir + "dirs.dat");
 
             Assert.Equal(new[] { "C:", "temp", "folder", "D:" }, DirList.Names);
-            Assert.Equal(new[] { -1, 0, 1, -1 }, DirList.PelriMex);
+            Assert.Equal(new[] { -1, 0, 1, -1 }, DirList.ParentIDs);
             Assert.Equal(new[] { 0, 2, 5, 1 }, DirList.FileCounts);
             Assert.Equal("C:" + DS, DirList.Get(0));
             Assert.Equal("C:" + DS + "temp" + DS + "folder", DirList.Get(2));

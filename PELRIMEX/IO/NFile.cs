@@ -52,17 +52,17 @@ namespace PELRIMEX.IO
 
         /// <summary>
         /// These lists are parallel: index i is one directory, with its name, its parent index in
-        /// PelriMex (negative for a root), and its file count.
+        /// ParentIDs (negative for a root), and its file count.
         /// </summary>
         internal static List<string> Names = new();
-        internal static List<int> PelriMex = new();
+        internal static List<int> ParentIDs = new();
         internal static List<int> FileCounts = new();
 
-        /// <summary>Clean all folder data [<see cref="Names"/>, <see cref="PelriMex"/>, <see cref="FileCounts"/>] before new usage, without deletion</summary>
+        /// <summary>Clean all folder data [<see cref="Names"/>, <see cref="ParentIDs"/>, <see cref="FileCounts"/>] before new usage, without deletion</summary>
         public static void Clean()
         {
             Names?.Clear();
-            PelriMex?.Clear();
+            ParentIDs?.Clear();
             FileCounts?.Clear();
         }
         /// <summary>Fully dispose all data involved in <see cref="DirList"/> object by deletion</summary>
@@ -70,7 +70,7 @@ namespace PELRIMEX.IO
         {
             Clean();
             Names = null;
-            PelriMex = null;
+            ParentIDs = null;
             FileCounts = null;
         }
 
@@ -80,7 +80,7 @@ namespace PELRIMEX.IO
         internal static string GetName(out bool isRoot)
         {
             var name = Names[CurrentID];
-            CurrentID = PelriMex[CurrentID];
+            CurrentID = ParentIDs[CurrentID];
             // A negative parent index ends the walk, so every chain must reach a negative entry or
             // the walks loop forever.
             isRoot = CurrentID < 0;
@@ -195,7 +195,7 @@ namespace PELRIMEX.IO
                     for (int i = br.ReadInt32(); i > 0; i--)
                     {
                         Names.Add(br.ReadString());
-                        PelriMex.Add(br.ReadInt32());
+                        ParentIDs.Add(br.ReadInt32());
                         FileCounts.Add(br.ReadInt32());
                     }
                 }
@@ -213,7 +213,7 @@ namespace PELRIMEX.IO
                     for (int i = 0; i < Names.Count; i++)
                     {
                         bw.Write(Names[i]);
-                        bw.Write(PelriMex[i]);
+                        bw.Write(ParentIDs[i]);
                         bw.Write(FileCounts[i]);
                     }
                 }, filePath);

@@ -37,7 +37,7 @@ namespace PELRIMEX.Interface
 
         private static readonly object Lock = new object();
         /// <summary>
-        /// Incremented under Lock, so no two instances share an id. Pelrimex are never reused.
+        /// Incremented under Lock, so no two instances share an id. IDs are never reused.
         /// </summary>
         private static int NextIndex = 1;
 

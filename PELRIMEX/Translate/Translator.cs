@@ -69,15 +69,15 @@ namespace PELRIMEX.Translate
                         str.ReadBytes(str.ReadByte() + 1); // copyright
                         // This flag sets the width of every ID and count that follows, so the
                         // reader must branch on it for each one.
-                        bool use_int32 = str.ReadBoolean(); // if this is true, PelriMex are saved as Int32, if this is false, PelriMex are saved as Int16
+                        bool use_int32 = str.ReadBoolean(); // if this is true, IDs are saved as Int32, if this is false, IDs are saved as Int16
 
-                        if (use_int32) str.ReadInt32(); else str.ReadInt16(); // pelrimex count
+                        if (use_int32) str.ReadInt32(); else str.ReadInt16(); // IDs count
 
                         // Groups are read until the stream end; a truncated group makes
                         // BinaryReader throw EndOfStreamException out of Init.
                         while (str.BaseStream.Position < max)
                         {
-                            if (use_int32) str.ReadInt32(); else str.ReadInt16(); // text pelrimex count
+                            if (use_int32) str.ReadInt32(); else str.ReadInt16(); // text IDs count
 
                             str.ReadBytes(str.ReadByte() + 1); // skip filename
 
@@ -129,13 +129,13 @@ namespace PELRIMEX.Translate
                         str.ReadBytes(str.ReadByte() + 1); // skip title
                         str.ReadBytes(str.ReadByte() + 1); // skip description
                         str.ReadBytes(str.ReadByte() + 1); // skip copyright
-                        bool uiid = str.ReadBoolean(); // if this is true, PelriMex are saved as Int32, if this is false, PelriMex are saved as Int16
+                        bool use_int32 = str.ReadBoolean(); // if this is true, IDs are saved as Int32, if this is false, IDs are saved as Int16
 
-                        if (uiid) str.ReadInt32(); else str.ReadInt16(); // pelrimex count
+                        if (use_int32) str.ReadInt32(); else str.ReadInt16(); // IDs count
 
                         while (str.BaseStream.Position < max)
                         {
-                            if (uiid) str.ReadInt32(); else str.ReadInt16(); // text pelrimex count
+                            if (use_int32) str.ReadInt32(); else str.ReadInt16(); // text IDs count
 
                             str.ReadBytes(str.ReadByte() + 1); // skip filename
 
@@ -143,7 +143,7 @@ namespace PELRIMEX.Translate
                             for (int j = 0; j < tr_count; j++)
                             {
                                 byte len; // text length or length indicator
-                                int id = uiid ? str.ReadInt32() : str.ReadInt16(); // translatable text ID
+                                int id = use_int32 ? str.ReadInt32() : str.ReadInt16(); // translatable text ID
                                 string text = enc.GetString(str.ReadBytes(
                                     (len = str.ReadByte()) == 0 ? str.ReadUInt16() + 1 : len)); // translation text
 
