@@ -58,11 +58,11 @@ namespace SDC
 			SwapDate = Files.Is(SwapDateFile);
 
 			DefaultHourFile = Sett.File("DefaultHour.txt", ResType.UserRes);
-			byte bPtr;
+			byte hour;
 			// byte.TryParse rejects negatives and values over 255, so DefaultHour stays -1 for
 			// those; "30" is clamped to 23.
-			if(byte.TryParse(Try.ReadText(DefaultHourFile).Trim(), out bPtr))
-				DefaultHour = bPtr > 23 ? 23 : bPtr;
+			if(byte.TryParse(Try.ReadText(DefaultHourFile).Trim(), out hour))
+				DefaultHour = hour > 23 ? 23 : hour;
 
 			HotkeyFile = Sett.File("Hotkey.txt", ResType.UserRes);
 			HKey = new Hotkey("hk");
@@ -121,7 +121,7 @@ namespace SDC
 				}
 
 				// AfterSet runs only when UI.Say returns false for the reported text.
-				if(IPC.Is(e, "Done", out string sett) && !UI.Say(sett))
+				if(IPC.Is(e, "Done", out string err) && !UI.Say(err))
 				{
 					AfterSet?.Invoke();
 					return;
@@ -164,10 +164,9 @@ namespace SDC
 						var shellWindows = new SHDocVw.ShellWindows();
 						foreach(SHDocVw.InternetExplorer window in shellWindows)
 						{
-							int wKwnd = window.HWND;
 							// Only the shell window that is in the foreground counts. If that
 							// window is not Explorer, no files are taken.
-							if(wKwnd != hwnd)
+							if(window.HWND != hwnd)
 								continue;
 
 							if(!Str.Equal(Path.GetFileNameWithoutExtension(window.FullName), "explorer", true))
@@ -187,8 +186,7 @@ namespace SDC
 								if(item.IsFolder || Str.Equal(item.Path, Sett.Exe, true))
 									continue;
 
-								var p = item.Path;
-								selectedFilesList.Add(p);
+								selectedFilesList.Add(item.Path);
 							}
 
 							int selCount = selectedFilesList.Count;

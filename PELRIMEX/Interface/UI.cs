@@ -664,23 +664,23 @@ namespace PELRIMEX.Interface
 		{
 			foreach (Control con in controls)
 			{
-				if (con is DataGridView dt1)
-				{ typeof(DataGridView).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt1, true, null); }
-				else if (con is Panel dt2)
-				{ typeof(Panel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt2, true, null); }
-				else if (con is TableLayoutPanel dt3)
-				{ typeof(TableLayoutPanel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt3, true, null); }
-				else if (con is TreeView dt4)
-				{ typeof(TreeView).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt4, true, null); }
-				else if (con is SplitContainer dt5)
+				if (con is DataGridView grid)
+				{ typeof(DataGridView).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(grid, true, null); }
+				else if (con is Panel panel)
+				{ typeof(Panel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(panel, true, null); }
+				else if (con is TableLayoutPanel table)
+				{ typeof(TableLayoutPanel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(table, true, null); }
+				else if (con is TreeView tree)
+				{ typeof(TreeView).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(tree, true, null); }
+				else if (con is SplitContainer split)
 				{
-					typeof(SplitContainer).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt5, true, null);
+					typeof(SplitContainer).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(split, true, null);
 					// A SplitContainer's own double buffering leaves its two panels unchanged, so
 					// they are set as well.
-					SetDoubleBuffered(dt5.Panel1, dt5.Panel2);
+					SetDoubleBuffered(split.Panel1, split.Panel2);
 				}
-				else if (con is SplitterPanel dt6)
-				{ typeof(SplitterPanel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(dt6, true, null); }
+				else if (con is SplitterPanel splitterPanel)
+				{ typeof(SplitterPanel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(splitterPanel, true, null); }
 			}
 		}
 
