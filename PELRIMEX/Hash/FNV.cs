@@ -90,7 +90,7 @@ namespace PELRIMEX.Hash
             int length = bytes.Length;
             // Number of whole 8-byte blocks; e.g. 13 bytes give 1 block, endIndex 8 and 5 leftover
             // bytes.
-            int loopCount = (int)Math.Floor((decimal)(length / 8));
+            int loopCount = length / 8;
             int indexOffset = 0;
             int endIndex = loopCount * 8;
             while (loopCount-- > 0)
@@ -105,7 +105,7 @@ namespace PELRIMEX.Hash
 
             if (length - endIndex > 0)
             {
-                temp = FnvPackRemaingBytes(bytes, endIndex, length - endIndex);
+                temp = FnvPackRemainingBytes(bytes, endIndex, length - endIndex);
                 hash ^= temp;
                 hash *= FnvConst.FnvPrime64;
             }
@@ -120,7 +120,7 @@ namespace PELRIMEX.Hash
         /// <param name="bytes">The source byte array</param>
         /// <param name="index">The start for reading remaining bytes</param>
         /// <param name="spare">The length of remaining bytes</param>
-        private static ulong FnvPackRemaingBytes(byte[] bytes, int index, int spare)
+        private static ulong FnvPackRemainingBytes(byte[] bytes, int index, int spare)
         {
             // Leftover bytes fill temp from index 0 and the rest stays zero; with 13 bytes, bytes
             // 8-12 land in temp[0..4].
@@ -128,7 +128,7 @@ namespace PELRIMEX.Hash
 
             for (int i = 0; i < spare; i++)
             {
-                temp[i] = bytes[index + (i % spare)];
+                temp[i] = bytes[index + i];
             }
 
             return BitConverter.ToUInt64(temp, 0);

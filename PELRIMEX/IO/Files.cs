@@ -498,13 +498,13 @@ namespace PELRIMEX.IO
         /// Clears the given flag bits while keeping the others. Example: ReadOnly|Hidden (0x3) with
         /// ReadOnly (0x1) removed gives Hidden (0x2).
         /// </summary>
-        private static FileAttributes RemoveAttr(FileAttributes attributes, FileAttributes attributesToRemove) => (FileAttributes)((int)attributes&~(int)attributesToRemove);
+        private static FileAttributes RemoveAttr(FileAttributes attributes, FileAttributes attributesToRemove) => attributes&~attributesToRemove;
 
         public static void RemoveAttr(string file, FileAttributes attributesToRemove)
         {
             var fileAttributes = File.GetAttributes(file);
 
-            File.SetAttributes(file, (FileAttributes)((int)fileAttributes&~(int)attributesToRemove));
+            File.SetAttributes(file, fileAttributes&~attributesToRemove);
         }
 
         /// <summary>

@@ -313,8 +313,7 @@ namespace PELRIMEX.Interface
             } 
             else
             {
-                string status;
-                Register(out status, bk_KeyCode, bk_Ctrl, bk_Shift, bk_Alt, bk_Win);
+                Register(out _, bk_KeyCode, bk_Ctrl, bk_Shift, bk_Alt, bk_Win);
             } 
         }
 
@@ -326,7 +325,7 @@ namespace PELRIMEX.Interface
 
         public bool GotKeys
         {
-            get { return Ctrl || Shift || Alt || Win || (uint)KeyCode != 0u; }
+            get { return Ctrl || Shift || Alt || Win || KeyCode != Keys.None; }
         }
 
         public bool LongPress

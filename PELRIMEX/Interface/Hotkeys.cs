@@ -49,8 +49,7 @@ namespace PELRIMEX.Interface {
             AddEvents([action1, action2, action3]);
         }
         public Hotkeys(string name1, MethodInvoker action1, string name2, MethodInvoker action2, string name3, MethodInvoker action3) {
-            var names = new string[] { name1, name2, name3 };
-            Init(names);
+            Init([name1, name2, name3]);
             AddEvents([action1, action2, action3]);
         }
         /// <summary>

@@ -220,11 +220,11 @@ namespace PELRIMEX.Interface {
             number = (int)key;
             // Virtual key codes 48 to 57 are the top-row digits 0 to 9; for example, code 53 gives
             // the number 5.
-            if(number > 47 && number < 58) {
-                number -= 48;
+            if(number >= (int)Keys.D0 && number <= (int)Keys.D9) {
+                number -= (int)Keys.D0;
                 return true;
-            } else if(number > 95 && number < 106) {
-                number -= 96;
+            } else if(number >= (int)Keys.NumPad0 && number <= (int)Keys.NumPad9) {
+                number -= (int)Keys.NumPad0;
                 return true;
             }
             return false;
